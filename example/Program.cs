@@ -10,6 +10,7 @@ public static class Program
 {
     public static readonly HighPriorityItem.HighPriorityItem Plugin = Load();
     public static readonly ItemDef Item = ItemAPI.items[0].ItemDef;
+    static readonly GlobalEventManager Events = new GameObject().AddComponent<GlobalEventManager>();
 
     public static void Main(string[] args)
     {
@@ -73,6 +74,6 @@ public static class Program
     {
         var damageInfo = new DamageInfo { attacker = attacker, damage = damage };
         enemy.GetComponent<HealthComponent>().TakeDamage(damageInfo);
-        new GameObject().AddComponent<GlobalEventManager>().OnHitEnemy(damageInfo, enemy);
+        Events.OnHitEnemy(damageInfo, enemy);
     }
 }
