@@ -10,7 +10,6 @@ namespace R2API
     {
         public static readonly List<CustomItem> items = new List<CustomItem>();
 
-        // Registers the item, giving its ItemDef the next item index.
         public static void Add(CustomItem item)
         {
             item.ItemDef.itemIndex = (ItemIndex)items.Count;

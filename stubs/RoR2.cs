@@ -1,6 +1,5 @@
 // Plain stand-in for Risk of Rain 2's own code: only the members that the plugin and the example use.
-// A hooked method hands each hook added in On.cs its own body as orig, or runs that body when none is added;
-// the bodies of OnBodyStart and OnHitEnemy do nothing that the plugin sees.
+// A hooked method hands each hook added in On.cs its own body as orig, or runs that body when none is added.
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using UnityEngine;
@@ -15,7 +14,7 @@ namespace RoR2
 
     public enum ItemTier
     {
-        Tier1, Tier2
+        Tier2
     }
 
     public enum ItemTag
@@ -40,6 +39,8 @@ namespace RoR2
     public class DamageInfo
     {
         public GameObject attacker;
+        public Vector3 position;
+        public bool crit;
         public float damage;
         public DamageType damageType;
     }

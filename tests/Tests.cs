@@ -26,14 +26,16 @@ public class Tests
     {
         GameObject pinged = Enemy(), unpinged = Enemy(), holder = Attacker(3);
         Join(pinged);
+        Join(pinged);
         Hit(holder, pinged, 100f);
-        Assert.Equal(1000 - 115, Health(pinged), 3);
+        // Each ping adds 5% x 3 stacks.
+        Assert.Equal(1000 - 130, Health(pinged), 3);
 
         Hit(holder, unpinged, 100f);
         Hit(Attacker(0), pinged, 100f);
         Hit(null, pinged, 100f);
         Assert.Equal(900, Health(unpinged), 3);
-        Assert.Equal(1000 - 115 - 200, Health(pinged), 3);
+        Assert.Equal(1000 - 130 - 200, Health(pinged), 3);
     }
 
     [Fact]

@@ -113,9 +113,8 @@ namespace HighPriorityItem
                             currentEnemy = enemy.Equals(pingGO) ? pingGO : null;
                             if (currentEnemy)
                             {
-                                damageInfo.damage *= BaseDamageMultiplier * itemCount;
-                                damageInfo.damageType = DamageType.WeakPointHit;
-                                currentEnemy.GetComponent<HealthComponent>().TakeDamage(damageInfo);
+                                var bonusDamageInfo = new DamageInfo { attacker = damageInfo.attacker, position = damageInfo.position, crit = damageInfo.crit, damage = damageInfo.damage * BaseDamageMultiplier * itemCount, damageType = DamageType.WeakPointHit };
+                                currentEnemy.GetComponent<HealthComponent>().TakeDamage(bonusDamageInfo);
                             }
 
                         }
