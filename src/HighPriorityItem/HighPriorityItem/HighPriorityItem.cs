@@ -86,7 +86,7 @@ namespace HighPriorityItem
                 };
             }
             On.RoR2.GlobalEventManager.OnHitEnemy += GlobalEventManager_OnHitEnemy;
-            On.RoR2.Networking.GameNetworkManager.OnServerDisconnect += GlobalEventManager_OnServerDisconnect;
+            On.RoR2.Networking.GameNetworkManager.OnServerDisconnect += GameNetworkManager_OnServerDisconnect;
             On.RoR2.PlayerCharacterMasterController.OnBodyStart += PlayerCharacterMasterController_OnBodyStart;
 
         }
@@ -123,7 +123,7 @@ namespace HighPriorityItem
             }
         }
 
-        private void GlobalEventManager_OnServerDisconnect(On.RoR2.Networking.GameNetworkManager.orig_OnServerDisconnect orig, GameNetworkManager self, NetworkConnection conn)
+        private void GameNetworkManager_OnServerDisconnect(On.RoR2.Networking.GameNetworkManager.orig_OnServerDisconnect orig, GameNetworkManager self, NetworkConnection conn)
         {
             orig.Invoke(self, conn);
             FetchPingControllers(out pingerController);
