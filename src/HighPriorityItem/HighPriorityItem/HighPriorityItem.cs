@@ -24,7 +24,7 @@ namespace HighPriorityItem
         static ItemDef myItemDef = null;
         GameObject myItemPrefab = null;
         GameObject currentEnemy = null;
-        PingerController[] pingerController;
+        PingerController[] pingerControllers;
         const float BaseDamageMultiplier = 0.05f;
         bool debug = false;
 
@@ -77,7 +77,7 @@ namespace HighPriorityItem
 
 
             //Fetch the PingerController
-            pingerController = new PingerController[0];
+            pingerControllers = new PingerController[0];
 
             if (debug)
             {
@@ -102,12 +102,12 @@ namespace HighPriorityItem
                     var itemCount = attackerBody.inventory.GetItemCount(myItemDef.itemIndex);
                     if (itemCount > 0)
                     {
-                        if (pingerController == null || pingerController.Length == 0)
+                        if (pingerControllers == null || pingerControllers.Length == 0)
                         {
                             MyLog("Looks like the PingerController Array is empty...", 1);
-                            if (!FetchPingControllers(out pingerController)) return;
+                            if (!FetchPingControllers(out pingerControllers)) return;
                         }
-                        foreach (PingerController i in pingerController)
+                        foreach (PingerController i in pingerControllers)
                         {
                             var pingGO = i.currentPing.targetGameObject;
                             currentEnemy = enemy.Equals(pingGO) ? pingGO : null;
@@ -126,14 +126,14 @@ namespace HighPriorityItem
         private void GameNetworkManager_OnServerDisconnect(On.RoR2.Networking.GameNetworkManager.orig_OnServerDisconnect orig, GameNetworkManager self, NetworkConnection conn)
         {
             orig.Invoke(self, conn);
-            FetchPingControllers(out pingerController);
+            FetchPingControllers(out pingerControllers);
             MyLog("A Player Disconnected \b", 1);
         }
 
         private void PlayerCharacterMasterController_OnBodyStart(On.RoR2.PlayerCharacterMasterController.orig_OnBodyStart orig, PlayerCharacterMasterController self)
         {
             orig.Invoke(self);
-            FetchPingControllers(out pingerController);
+            FetchPingControllers(out pingerControllers);
         }
 
         private bool FetchPingControllers(out PingerController[] pc)
@@ -204,7 +204,7 @@ namespace HighPriorityItem
                 //Show the content of the Pingcontroller array
                 if (Input.GetKeyDown(KeyCode.F3))
                 {
-                    foreach (PingerController i in pingerController)
+                    foreach (PingerController i in pingerControllers)
                     {
                         MyLog(i, 1);
                     }
@@ -213,7 +213,7 @@ namespace HighPriorityItem
                 //Force fetch the pinger controllers
                 if (Input.GetKeyDown(KeyCode.F4))
                 {
-                    FetchPingControllers(out pingerController);
+                    FetchPingControllers(out pingerControllers);
                 }
             }
         }
