@@ -81,7 +81,7 @@ namespace HighPriorityItem
 
             if (debug)
             {
-                On.RoR2.Networking.GameNetworkManager.OnClientConnect += (self, user, t) =>
+                On.RoR2.Networking.GameNetworkManager.OnClientConnect += (orig, self, conn) =>
                 {
                 };
             }
